@@ -1,0 +1,3 @@
+namespace Zalvotia.Highway.MaintenanceVehicle.Localization;
+
+public class MaintenanceVehicleResource;
