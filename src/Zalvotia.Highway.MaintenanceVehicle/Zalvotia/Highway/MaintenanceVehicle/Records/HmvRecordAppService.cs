@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Volo.Abp.Application.Dtos;
 using Volo.Abp.Caching;
+using Volo.Abp.EventBus.Distributed;
 
 namespace Zalvotia.Highway.MaintenanceVehicle.Records
 {
@@ -13,14 +14,25 @@ namespace Zalvotia.Highway.MaintenanceVehicle.Records
         private readonly IHmvRecordRepository _repository;
         private readonly Teams.IHmvTeamVehicleRepository _vehicleRepository;
         private readonly IDistributedCache<HmvRecord> _cache;
+        private readonly IDistributedEventBus _distributedEventBus;
 
         public HmvRecordAppService(IHmvRecordRepository repository,
             Teams.IHmvTeamVehicleRepository vehicleRepository,
-            IDistributedCache<HmvRecord> cache)
+            IDistributedCache<HmvRecord> cache,
+            IDistributedEventBus distributedEventBus)
         {
             _repository = repository;
             _vehicleRepository = vehicleRepository;
             _cache = cache;
+            _distributedEventBus = distributedEventBus;
+        }
+
+        public virtual async Task<HmvRecordDto> CreateAsync(CreateUpdateHmvRecordDto input)
+        {
+            var record = await _repository.InsertAsync(ObjectMapper.Map<CreateUpdateHmvRecordDto, HmvRecord>(input));
+            await _cache.SetAsync(record.DeviceNo, record);
+            await _distributedEventBus.PublishAsync(ObjectMapper.Map<CreateUpdateHmvRecordDto, HmvRecordEto>(input));
+            return ObjectMapper.Map<HmvRecord, HmvRecordDto>(record);
         }
 
         public virtual async Task<ListResultDto<HmvRecordDto>> GetCurrentListAsync()

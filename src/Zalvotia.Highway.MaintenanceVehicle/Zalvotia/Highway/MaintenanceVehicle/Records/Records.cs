@@ -31,4 +31,5 @@ public interface IHmvRecordAppService : IApplicationService
 {
     Task<ListResultDto<HmvRecordDto>> GetCurrentListAsync();
     Task<ListResultDto<HmvRecordInfoDto>> GetListAsync(HmvRecordRequestDto input);
+    Task<HmvRecordDto> CreateAsync(CreateUpdateHmvRecordDto input);
 }
