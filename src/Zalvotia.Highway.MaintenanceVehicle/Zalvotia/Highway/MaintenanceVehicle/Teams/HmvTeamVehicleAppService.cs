@@ -44,6 +44,7 @@ namespace Zalvotia.Highway.MaintenanceVehicle.Teams
 
         public async Task<HmvTeamVehicleDto> GetByDeviceNoAsync(string deviceNo)
         {
+            await CheckPolicyAsync(GetPolicyName);
             using (_dataFilter.Disable<IMultiTenant>())
             {
                 var entity = await _repository.FindAsync(x => x.DeviceNo == deviceNo);
