@@ -23,7 +23,7 @@ namespace Zalvotia.Highway.MaintenanceVehicle.Notices
     {
 
         private readonly IHmvNoticeRepository _repository;
-        private readonly IHmvNoticeVehicleRepository _noveceVehicleRepository;
+        private readonly IHmvNoticeVehicleRepository _noticeVehicleRepository;
         private readonly IHmvTeamVehicleRepository _vehicleRepository;
         private readonly IDistributedEventBus _distributedEventBus;
         protected override string GetPolicyName { get; set; } = "Zalvotia.Hightway.MaintenanceVehicle.HmvNotice";
@@ -33,11 +33,11 @@ namespace Zalvotia.Highway.MaintenanceVehicle.Notices
         protected override string DeletePolicyName { get; set; } = "Zalvotia.Hightway.MaintenanceVehicle.HmvNotice.Delete";
 
 
-        public HmvNoticeAppService(IHmvNoticeRepository repository, IHmvNoticeVehicleRepository noveceVehicleRepository, IHmvTeamVehicleRepository vehicleRepository, IDistributedEventBus distributedEventBus)
+        public HmvNoticeAppService(IHmvNoticeRepository repository, IHmvNoticeVehicleRepository noticeVehicleRepository, IHmvTeamVehicleRepository vehicleRepository, IDistributedEventBus distributedEventBus)
             :base(repository)
         {
             _repository = repository;
-            _noveceVehicleRepository = noveceVehicleRepository;
+            _noticeVehicleRepository = noticeVehicleRepository;
             _vehicleRepository = vehicleRepository;
             _distributedEventBus = distributedEventBus;
 
@@ -62,7 +62,7 @@ namespace Zalvotia.Highway.MaintenanceVehicle.Notices
                     var noticeVehicle = ObjectMapper.Map<CreateUpdateHmvNoticeVehicleDto, HmvNoticeVehicle>(input1);
                     noticeVehicles.Add(noticeVehicle);
                 }
-                await _noveceVehicleRepository.InsertManyAsync(noticeVehicles);
+                await _noticeVehicleRepository.InsertManyAsync(noticeVehicles);
                 var deviceNos = vehicles.Select(item => item.DeviceNo).ToArray();
 
                 var eto = new HmvNoticeEto()
@@ -84,7 +84,7 @@ namespace Zalvotia.Highway.MaintenanceVehicle.Notices
 
         protected override async Task<List<HmvNoticeDto>> MapToGetListOutputDtosAsync(List<HmvNotice> entities)
         {
-            var noticeVehicles = await _noveceVehicleRepository.GetListAsync();
+            var noticeVehicles = await _noticeVehicleRepository.GetListAsync();
             var vehicles = await _vehicleRepository.GetListAsync();
             var dtos = await base.MapToGetListOutputDtosAsync(entities);
             foreach (var dto in dtos)
