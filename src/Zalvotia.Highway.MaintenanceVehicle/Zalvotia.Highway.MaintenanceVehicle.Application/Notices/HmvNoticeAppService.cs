@@ -90,22 +90,22 @@ namespace Zalvotia.Highway.MaintenanceVehicle.Notices
             foreach (var dto in dtos)
             {
 
-                var noticeVehicle = noticeVehicles.Where(x => x.NoticeId == dto.Id).OrderBy(x => x.RealTime).OrderByDescending(x => x.IsRead).ToList();
+                var noticeVehicleList = noticeVehicles.Where(x => x.NoticeId == dto.Id).OrderBy(x => x.RealTime).OrderByDescending(x => x.IsRead).ToList();
 
-                if (noticeVehicle != null && noticeVehicle.Count > 0)
+                if (noticeVehicleList != null && noticeVehicleList.Count > 0)
                 {
                     dto.Vehicles = new List<HmvNoticeVehicleStateDto>();
-                    foreach (var notiveVehicle in noticeVehicle)
+                    foreach (var noticeVehicle in noticeVehicleList)
                     {
-                        var vehicle = vehicles.FirstOrDefault(x => x.Id == notiveVehicle.VehicleId);
+                        var vehicle = vehicles.FirstOrDefault(x => x.Id == noticeVehicle.VehicleId);
                         if (vehicle != null)
                         {
                             dto.Vehicles.Add(new HmvNoticeVehicleStateDto()
                             {
                                 DeviceNo = vehicle.DeviceNo,
                                 Name = vehicle.Name,
-                                IsRead = notiveVehicle.IsRead,
-                                RealTime = notiveVehicle.RealTime,
+                                IsRead = noticeVehicle.IsRead,
+                                RealTime = noticeVehicle.RealTime,
                             });
                         }
                     }
