@@ -19,8 +19,8 @@ public class MaintenanceVehicleApplicationAutoMapperProfile : Profile
         CreateMap<CreateUpdateHmvTeamVehicleDto, HmvTeamVehicle>(MemberList.Source);
 
         CreateMap<HmvRecord, HmvRecordDto>();
-        CreateMap<CreateUpdateHmvRecordDto, HmvRecord>(MemberList.Source).ForMember(x => x.ServerTime, options => options.MapFrom((src, desc) => DateTime.Now));
-        CreateMap<CreateUpdateHmvRecordDto, HmvRecordEto>(MemberList.Source).ForMember(x => x.ServerTime, options => options.MapFrom((src, desc) => DateTime.Now));
+        CreateMap<CreateUpdateHmvRecordDto, HmvRecord>(MemberList.Source).ForMember(x => x.ServerTime, options => options.MapFrom((src, dest) => DateTime.Now));
+        CreateMap<CreateUpdateHmvRecordDto, HmvRecordEto>(MemberList.Source).ForMember(x => x.ServerTime, options => options.MapFrom((src, dest) => DateTime.Now));
         CreateMap<HmvRecord, HmvRecordInfoDto>();
 
         CreateMap<HmvNotice, HmvNoticeDto>().ForMember(x => x.Vehicles, options => options.Ignore());
