@@ -38,7 +38,7 @@ public class HmvNoticeVehicleAppService
 
     protected override async Task<HmvNoticeVehicle> GetEntityByIdAsync(HmvNoticeVehicleKey id)
         => await AsyncExecuter.FirstOrDefaultAsync(
-            Queryable.Where(_repository, e => e.NoticeId == id.NoticeId && e.VehicleId == id.VehicleId));
+            _repository.Where(e => e.NoticeId == id.NoticeId && e.VehicleId == id.VehicleId));
 
     protected override IQueryable<HmvNoticeVehicle> ApplyDefaultSorting(IQueryable<HmvNoticeVehicle> query)
         => query.OrderBy(e => e.NoticeId);
